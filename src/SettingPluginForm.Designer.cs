@@ -1,0 +1,28 @@
+namespace SOLRAVIK
+{
+    partial class SettingPluginForm
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(366, 450);
+            this.Name = "SettingPluginForm";
+            this.Text = "SettingPluginForm";
+            this.Load += new System.EventHandler(this.SettingPluginForm_Load);
+            this.ResumeLayout(false);
+        }
+    }
+}
