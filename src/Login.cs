@@ -62,7 +62,7 @@ namespace SOLRAVIK
         /// (1), Chinese (2), which is not the combo order. Returns the fallback when the key is
         /// absent or the row is too short for the index.
         /// </summary>
-        private string Lang(string key, string fallback = "")
+        internal static string Lang(string key, string fallback = "")
         {
             string server = (DomainHelper.CurrentServer ?? "en").Trim().ToLowerInvariant();
 

@@ -103,7 +103,7 @@ namespace SOLRAVIK
             Color color;
             if (foundRequiredFiles.Contains(fileName))
                 color = Color.Green; // file có trong folder
-            else if (requiredFiles.Contains(fileName))
+            else if (requiredFiles.Contains(fileName, StringComparer.OrdinalIgnoreCase))
                 color = Color.Red;   // file thiếu
             else
                 color = Color.Gray;  // file random
