@@ -28,33 +28,7 @@ namespace Launcher.Tests
         public static readonly int PortalPort, PortalVnPort;
         public static readonly string ConfigPath = Path.Combine(Application.StartupPath, "Config.ini");
         public static readonly string Hwid = SecurityUtils.GetEncryptedHWID();
-        private static readonly string OpenedLog = FakeBrowser();
         private static int nextAccount;
-
-        /// <summary>
-        /// Puts an xdg-open first on PATH that writes down what it is asked to open, so that the
-        /// launcher's Process.Start(UseShellExecute) calls can be seen without a browser.
-        /// </summary>
-        private static string FakeBrowser()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "launcher-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string log = Path.Combine(dir, "opened.txt");
-            string script = Path.Combine(dir, "xdg-open");
-            File.WriteAllText(script, "#!/bin/sh\necho \"$1\" >> '" + log + "'\n");
-            System.Diagnostics.Process.Start("chmod", "+x '" + script + "'").WaitForExit();
-            Environment.SetEnvironmentVariable("PATH", dir + ":" + Environment.GetEnvironmentVariable("PATH"));
-            return log;
-        }
-
-        /// <summary>
-        /// What the launcher has opened through the shell so far, waiting a little for the last one.
-        /// </summary>
-        public static string[] Opened(int count)
-        {
-            for (int i = 0; i < 200 && (!File.Exists(OpenedLog) || File.ReadAllLines(OpenedLog).Length < count); i++) Thread.Sleep(25);
-            return File.Exists(OpenedLog) ? File.ReadAllLines(OpenedLog) : new string[0];
-        }
 
         private static PortalServer Start(out int port)
         {
@@ -191,6 +165,30 @@ namespace Launcher.Tests
         }
 
         /// <summary>
+        /// Runs a body that runs its own message loops (Program.Main) on a thread of its own.
+        /// </summary>
+        public static void RunOwnLoops(Action body)
+        {
+            Run(() => { });
+            Exception error = null;
+            var own = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                using (var timer = new System.Windows.Forms.Timer { Interval = 30 })
+                {
+                    timer.Tick += (s, e) => Watch();
+                    timer.Start();
+                    try { body(); }
+                    catch (Exception ex) { error = ex; }
+                }
+            });
+            own.SetApartmentState(ApartmentState.STA);
+            own.Start();
+            own.Join();
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
         /// Pumps messages until the condition holds.
         /// </summary>
         public static void Until(Func<bool> done, int milliseconds = 15000)
@@ -245,7 +243,7 @@ namespace Launcher.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (!form.Visible || seen.Contains(form)) continue;
+                if (!form.Visible || seen.Contains(form) || form.InvokeRequired) continue;
                 if (form.GetType().Name == "MessageBoxForm")
                 {
                     seen.Add(form);
@@ -259,7 +257,7 @@ namespace Launcher.Tests
                 Action<Form> handler = handlers[i].Value;
                 handlers.RemoveAt(i);
                 // Run after this tick: a timer does not tick again while its handler runs.
-                thread.BeginInvoke(new Action(() => handler(form)));
+                SynchronizationContext.Current.Post(_ => handler(form), null);
             }
         }
 
