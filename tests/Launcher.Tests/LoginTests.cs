@@ -81,6 +81,7 @@ namespace Launcher.Tests
 
                 // A 30-minute session past its expiry is wiped without asking the portal.
                 LogIn(new Login(), email, "pw1");
+                Assert.Null(Env.Ini("ToolsAuth", "Email"));
                 string expiry = Env.Ini("Auth", "ExpiresAt");
                 Assert.True(DateTime.Parse(expiry) > DateTime.Now.AddMinutes(29));
                 File.WriteAllText(Env.ConfigPath, File.ReadAllText(Env.ConfigPath).Replace(expiry, DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm:ss")));
