@@ -70,7 +70,6 @@ namespace Portal
 
         public readonly Catalog Data;
         private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
-        private HttpListener listener;
 
         public PortalServer(string catalogPath)
         {
@@ -79,7 +78,7 @@ namespace Portal
 
         public void Start(int port)
         {
-            listener = new HttpListener();
+            var listener = new HttpListener();
             listener.Prefixes.Add("http://localhost:" + port + "/");
             listener.Start();
             Task.Run(async () =>
@@ -92,11 +91,6 @@ namespace Portal
                     var _ = Task.Run(() => Serve(context));
                 }
             });
-        }
-
-        public void Stop()
-        {
-            listener.Close();
         }
 
         /// <summary>

@@ -134,11 +134,9 @@ namespace Launcher.Tests
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 marshal = new Control();
                 marshal.CreateControl();
-                var timer = new System.Windows.Forms.Timer { Interval = 30 };
-                timer.Tick += (s, e) => Watch();
-                timer.Start();
+                // Set before Watcher(): a call into Ui waits for Ui's type initializer, which waits for this.
                 ready.Set();
-                Application.Run();
+                using (Watcher()) Application.Run();
             }) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
@@ -174,10 +172,8 @@ namespace Launcher.Tests
             var own = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                using (var timer = new System.Windows.Forms.Timer { Interval = 30 })
+                using (Watcher())
                 {
-                    timer.Tick += (s, e) => Watch();
-                    timer.Start();
                     try { body(); }
                     catch (Exception ex) { error = ex; }
                 }
@@ -237,6 +233,17 @@ namespace Launcher.Tests
                 Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
                 Get<Button>(dialog, "openSaveButton").PerformClick();
             }));
+        }
+
+        /// <summary>
+        /// A timer that watches the calling thread's windows.
+        /// </summary>
+        private static System.Windows.Forms.Timer Watcher()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 30 };
+            timer.Tick += (s, e) => Watch();
+            timer.Start();
+            return timer;
         }
 
         private static void Watch()
