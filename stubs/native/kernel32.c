@@ -185,12 +185,12 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
     int count = 0;
     char **old = read_lines(path, &count);
     char **lines = malloc(sizeof(char *) * (count + 2));
-    int n = 0, inside = 0, done = 0, seen = 0;
+    int n = 0, inside = 0, done = 0, seen = 0, gap = -1;
 
     for (int i = 0; i < count; i++) {
         int match = 0;
         if (is_section(old[i], sec, &match)) {
-            if (inside && !done && k && v) { lines[n++] = NULL; done = 1; }
+            if (inside && !done && gap < 0 && k && v) { gap = n; lines[n++] = NULL; }
             inside = match;
             seen |= match;
             if (match && !k) { free(old[i]); continue; }
@@ -218,8 +218,6 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
         size_t len = strlen(k) + strlen(v) + 2;
         char *entry = malloc(len);
         snprintf(entry, len, "%s=%s", k, v);
-        int gap = -1;
-        for (int i = 0; i < n; i++) if (lines[i] == NULL) gap = i;
         if (gap >= 0) {
             lines[gap] = entry;
         } else if (seen && inside) {

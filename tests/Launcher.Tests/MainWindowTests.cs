@@ -83,7 +83,8 @@ namespace Launcher.Tests
         [Fact]
         public void SettingsLanguage_ApplySavesItAndTheLauncherRestartsInIt()
         {
-            Env.ResetConfig("[Settings]", "Language=vi");
+            // As a login leaves it: Server in [Settings], no Language, [Auth] after it.
+            Env.ResetConfig("[Settings]", "Server=en", "[Auth]", "Remember=0");
             StartTests.InLauncherDomain(ApplyEnglish);
             Assert.Equal("en", Env.Ini("Settings", "Language"));
 
