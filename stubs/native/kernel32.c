@@ -185,14 +185,19 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
     int count = 0;
     char **old = read_lines(path, &count);
     char **lines = malloc(sizeof(char *) * (count + 2));
-    int n = 0, inside = 0, done = 0, seen = 0, gap = -1;
+    int n = 0, inside = 0, done = 0, gap = -1;
+    char *entry = NULL;
+    if (k && v) {
+        size_t len = strlen(k) + strlen(v) + 2;
+        entry = malloc(len);
+        snprintf(entry, len, "%s=%s", k, v);
+    }
 
     for (int i = 0; i < count; i++) {
         int match = 0;
         if (is_section(old[i], sec, &match)) {
-            if (inside && !done && gap < 0 && k && v) { gap = n; lines[n++] = NULL; }
+            if (inside && !done && gap < 0 && entry) { gap = n; lines[n++] = NULL; }
             inside = match;
-            seen |= match;
             if (match && !k) { free(old[i]); continue; }
         } else if (inside) {
             if (!k) { free(old[i]); continue; }
@@ -200,12 +205,7 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
             if (cur) {
                 free(cur);
                 free(old[i]);
-                if (v && !done) {
-                    size_t len = strlen(k) + strlen(v) + 2;
-                    lines[n] = malloc(len);
-                    snprintf(lines[n++], len, "%s=%s", k, v);
-                    done = 1;
-                }
+                if (entry && !done) { lines[n++] = entry; done = 1; }
                 continue;
             }
         }
@@ -214,13 +214,10 @@ long WritePrivateProfileStringW(const wchar16 *section, const wchar16 *key, cons
     free(old);
 
     /* The key goes at the end of its section: fill the gap left at the next header. */
-    if (k && v && !done) {
-        size_t len = strlen(k) + strlen(v) + 2;
-        char *entry = malloc(len);
-        snprintf(entry, len, "%s=%s", k, v);
+    if (entry && !done) {
         if (gap >= 0) {
             lines[gap] = entry;
-        } else if (seen && inside) {
+        } else if (inside) {
             lines[n++] = entry;
         } else {
             size_t hl = strlen(sec) + 3;
