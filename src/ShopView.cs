@@ -536,6 +536,7 @@ namespace SOLRAVIK
 		        frm.ShowDialog(this.FindForm());
 		    else
 		        frm.ShowDialog();
+		    frm.Dispose();
 		}
 		
 		private async Task<bool> BuyProductAsync(int productId)

@@ -247,7 +247,7 @@ namespace SOLRAVIK
 
             Label lblLoading = new Label
             {
-                Text = Lang("STR_ACC_LOAD_ERR", "Loading account information..."),
+                Text = Lang("STR_LOADING", "Loading account information..."),
                 AutoSize = true,
                 Location = new Point(20, 25),
                 ForeColor = Color.Gray,

@@ -59,6 +59,7 @@ namespace SOLRAVIK
         {
             if (string.IsNullOrEmpty(selectedFolderPath) || !Directory.Exists(selectedFolderPath))
             {
+                folderScanTimer?.Stop();
                 MessageBox.Show("Chưa chọn thư mục!");
                 return;
             }
@@ -100,8 +101,7 @@ namespace SOLRAVIK
                 // Key mã hóa là chuỗi hex MD5 của Security Key
                 string finalKey = PortalHash(baseKey);
                 // The file key is the UTF-8 bytes of the 32-character hex text, not the 16-byte
-                // digest. It is read once, when the form is built, so later edits to Config.ini
-                // reach the list file but not this key.
+                // digest. Processing reads it again, so later edits to Config.ini reach it.
                 currentSecretKey = Encoding.UTF8.GetBytes(finalKey);
             }
         }
@@ -139,7 +139,9 @@ namespace SOLRAVIK
             OpenFileDialog openFileDialog = new OpenFileDialog { Multiselect = true, Filter = filter };
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                // Duplicates are detected only by the exact path string.
+                // Duplicates are detected only by the exact path string. A list the user changes
+                // ends the folder watch until a folder is chosen again, so no scan discards it.
+                folderScanTimer?.Stop();
                 foreach (var f in openFileDialog.FileNames) if (!listFiles.Items.Contains(f)) listFiles.Items.Add(f);
                 UpdateStatus();
             }
@@ -172,7 +174,7 @@ namespace SOLRAVIK
                 if (folderDialog.ShowDialog() == DialogResult.OK) txtOutputDir.Text = folderDialog.SelectedPath;
         }
 
-        private void btnClear_Click(object sender, EventArgs e) { listFiles.Items.Clear(); UpdateStatus(); }
+        private void btnClear_Click(object sender, EventArgs e) { folderScanTimer?.Stop(); listFiles.Items.Clear(); UpdateStatus(); }
 
         private void btnProcess_Click(object sender, EventArgs e)
         {
@@ -196,6 +198,7 @@ namespace SOLRAVIK
             // The list file uses the raw 16-byte digest, a different key from the 32-character hex
             // key used on the game files.
             using (var md5 = MD5.Create()) { baseKeyBytes = md5.ComputeHash(Encoding.UTF8.GetBytes(rawKey)); }
+            currentSecretKey = Encoding.UTF8.GetBytes(PortalHash(rawKey));
 
             try
             {
@@ -251,7 +254,7 @@ namespace SOLRAVIK
                 }
 
                 string msg = $"{GetLang("STR_PROCESS_DONE", "Đã tạo thành công")} {count}";
-                string outputDirForDat = string.IsNullOrEmpty(outputDir) ? Path.GetDirectoryName(listFiles.Items[0].ToString()) : outputDir;
+                string outputDirForDat = string.IsNullOrEmpty(outputDir) ? Path.GetDirectoryName(listFiles.Items.Cast<string>().FirstOrDefault(File.Exists) ?? listFiles.Items[0].ToString()) : outputDir;
                 WriteSolravikMuDat(outputDirForDat, encryptedFileNames, baseKeyBytes);
                 MessageBox.Show(msg, GetLang("STR_SUCCESS", "Thành công"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 // If a folder is being watched, the timer fills the list again on its next tick.

@@ -125,6 +125,7 @@ namespace SOLRAVIK
         {
             if (string.IsNullOrEmpty(selectedFolderPath) || !Directory.Exists(selectedFolderPath))
             {
+                folderScanTimer?.Stop();
                 MessageBox.Show("Chưa chọn thư mục!");
                 return;
             }
@@ -207,6 +208,8 @@ namespace SOLRAVIK
             OpenFileDialog ofd = new OpenFileDialog { Multiselect = true, Filter = filter };
             if (ofd.ShowDialog() == DialogResult.OK)
             {
+                // Người dùng tự thêm file: dừng quét thư mục để lần quét sau không xóa danh sách này
+                folderScanTimer?.Stop();
                 foreach (string file in ofd.FileNames)
                     if (!listFiles.Items.Contains(file)) listFiles.Items.Add(file);
                 UpdateStatus();
@@ -248,6 +251,7 @@ namespace SOLRAVIK
 
         private void btnClear_Click(object sender, EventArgs e)
         {
+            folderScanTimer?.Stop();
             listFiles.Items.Clear();
             UpdateStatus();
         }
@@ -291,7 +295,7 @@ namespace SOLRAVIK
                     string name = Path.GetFileName(file);
                     string ext = Path.GetExtension(file).ToLower();
                     string path = (ext == ".enc") 
-                        ? Path.Combine(String.IsNullOrEmpty(outDir) ? Path.GetDirectoryName(file) : outDir, name.Replace(".enc", ""))
+                        ? Path.Combine(String.IsNullOrEmpty(outDir) ? Path.GetDirectoryName(file) : outDir, Path.GetFileNameWithoutExtension(name))
                         : Path.Combine(String.IsNullOrEmpty(outDir) ? Path.GetDirectoryName(file) : outDir, name + ".enc");
 
                     File.WriteAllBytes(path, data);
@@ -325,6 +329,11 @@ namespace SOLRAVIK
         #region Designer
         protected override void Dispose(bool disposing)
         {
+            if (disposing && folderScanTimer != null)
+            {
+                folderScanTimer.Stop();
+                folderScanTimer.Dispose();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -109,24 +109,38 @@ namespace Launcher.Tests
         }
 
         [Fact]
-        public void Tool1_WithoutAKey_ShowsTheErrorAndWritesNothing()
+        public void Tool1_WithoutAKey_WritesNothing_ThenUsesAKeyAddedLater_AndWritesTheListBesideTheFiles()
         {
             Env.ResetConfig("[Settings]", "Language=en");
             string dir = NewFolder("item.bmd");
-            string output = NewFolder();
+            string item = Path.Combine(dir, "item.bmd");
+            byte[] original = File.ReadAllBytes(item);
             Ui.Run(() =>
             {
                 var tool = new tools_1("en");
-                CheckFolder(tool, dir);
-                Ui.Get<TextBox>(tool, "txtOutputDir").Text = output;
+                tool.Show();
+                Ui.OnFolderDialog(dir);
+                Ui.Get<Button>(tool, "btnAddFolder").PerformClick();
                 Ui.Get<Button>(tool, "btnProcess").PerformClick();
-                Assert.Equal(new[] { "No Security Key in Config.ini!" }, Ui.Messages);
+                Assert.Equal(new[] { item }, Directory.GetFiles(dir));
+                Assert.Equal(original, File.ReadAllBytes(item));
+
+                // With no output folder the files are replaced in place, and the list goes beside them.
+                File.AppendAllText(Env.ConfigPath, "SecurityKey=k789\n");
+                Ui.Get<Button>(tool, "btnProcess").PerformClick();
+                Assert.Equal(XorNot(original, "k789"), File.ReadAllBytes(item));
+                Assert.True(File.Exists(Path.Combine(dir, "tswmu.dat")));
+
+                // The watched folder is gone: its error shows once.
+                Ui.Get<Timer>(tool, "folderScanTimer").Interval = 50;
+                Directory.Delete(dir, true);
+                Ui.Pump(300);
+                Assert.Equal(new[] { "No Security Key in Config.ini!", "Files created: 1", "Chưa chọn thư mục!" }, Ui.Messages);
             });
-            Assert.Empty(Directory.GetFiles(output));
         }
 
         [Fact]
-        public void Tool2_ChecksRequiredFiles_InAnyCase_EncodesToEnc_AndDecodesBack()
+        public void Tool2_ChecksRequiredFiles_InAnyCase_KeepsAddedFiles_EncodesToEnc_AndDecodesBack()
         {
             Env.ResetConfig("[Settings]", "Language=en", "SecurityKey=k456");
             string dir = NewFolder("HelpData.bmd", "notes.txt");
@@ -134,10 +148,20 @@ namespace Launcher.Tests
             Ui.Run(() =>
             {
                 var tool = new tools_2("en");
-                ListBox list = CheckFolder(tool, dir);
+                tool.Show();
+                Ui.OnFolderDialog(dir);
+                Ui.Get<Button>(tool, "btnAddFolder").PerformClick();
+                ListBox list = Ui.Get<ListBox>(tool, "listFiles");
                 Assert.Equal("green", ItemColor(tool, IndexOf(list, "HelpData.bmd")));
                 Assert.Equal("red", ItemColor(tool, IndexOf(list, "ExcellentCommonOption.bmd")));
                 Assert.Equal("red", ItemColor(tool, IndexOf(list, "item.bmd")));
+
+                // A file the user adds to the watched folder's list stays through the next scan.
+                Ui.Get<Timer>(tool, "folderScanTimer").Interval = 50;
+                Ui.OnFileDialog(Path.Combine(dir, "notes.txt"));
+                Ui.Get<Button>(tool, "btnAddFiles").PerformClick();
+                Ui.Pump(300);
+                Assert.Contains(Path.Combine(dir, "notes.txt"), list.Items.Cast<string>());
 
                 list.Items.Clear();
                 list.Items.Add(Path.Combine(dir, "notes.txt"));

@@ -235,6 +235,16 @@ namespace Launcher.Tests
             }));
         }
 
+        public static void OnFolderDialog(string path)
+        {
+            handlers.Add(new KeyValuePair<Type, Action<Form>>(null, form =>
+            {
+                object dialog = Get<object>(form, "owner");
+                Set(dialog, "selectedPath", path);
+                Get<Button>(dialog, "okButton").PerformClick();
+            }));
+        }
+
         /// <summary>
         /// A timer that watches the calling thread's windows.
         /// </summary>
